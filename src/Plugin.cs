@@ -53,8 +53,8 @@ namespace RandomHorn
         static void StartPatch()
         {
             string path = Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix", "sounds");
-            if (path == "") path = Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix", "plugins", "sounds");
-            if (path == "") path = Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix");
+            if (!Directory.Exists(path)) path = Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix", "plugins", "sounds");
+            if (!Directory.Exists(path)) path = Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix");
             // Seed 0 gives the same pair at every game start until a level is generated.
             Plugin.LoadRandomAudioClip(path, 0);
         }
@@ -64,8 +64,8 @@ namespace RandomHorn
         static void GenerateNewLevelClientRpcPatch(int randomSeed)
         {
             string path = Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix", "sounds");
-            if (path == "") path = Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix", "plugins", "sounds");
-            if (path == "") path = Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix");
+            if (!Directory.Exists(path)) path = Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix", "plugins", "sounds");
+            if (!Directory.Exists(path)) path = Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix");
             Plugin.LoadRandomAudioClip(path, randomSeed);
         }
 

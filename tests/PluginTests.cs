@@ -27,10 +27,13 @@ public class PluginTests
         Assert.Equal(Path.GetFileName(files[index + 1]), Plugin.FarClip.name);
     }
 
-    [Fact]
-    public void RoundStartGivesTheAirhornAPair()
+    [Theory]
+    [InlineData("sounds")]
+    [InlineData("plugins/sounds")]
+    [InlineData("")]
+    public void RoundStartGivesTheAirhornAPair(string layout)
     {
-        string[] files = Sounds("sounds", "horn1.mp3", "horn1far.mp3");
+        string[] files = Sounds(layout, "horn1.mp3", "horn1far.mp3");
         new StartOfRound().Start();
         AssertPair(files, 0);
         var horn = new NoisemakerProp { itemProperties = new Item { name = "Clownhorn" }, noiseSFX = new AudioClip[1], noiseSFXFar = new AudioClip[1] };
