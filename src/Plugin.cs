@@ -27,9 +27,10 @@ namespace RandomHorn
         public static void LoadRandomAudioClip(string path, int seed)
         {
             // A fresh generator from the level seed gives every client the same pick, as long as
-            // each client has the same file list.
+            // each client has the same files.
             Rand = new System.Random(seed);
             string[] files = Directory.GetFiles(path, "*.mp3");
+            System.Array.Sort(files, System.StringComparer.Ordinal);
             // With fewer than two files, the clips from the previous load stay in place, and they
             // are null before any load.
             if (files.Length >= 2)

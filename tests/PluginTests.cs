@@ -11,21 +11,16 @@ public class PluginTests
     // Once, as the loader does: each call patches the game again.
     static PluginTests() => typeof(Plugin).GetMethod("Awake", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new Plugin(), null);
 
-    private static string[] Sounds(string layout, params string[] files)
+    private static string Sounds(string layout, params string[] files)
     {
         Paths.PluginPath = Directory.CreateTempSubdirectory().FullName;
         string sounds = Directory.CreateDirectory(Path.Combine(Paths.PluginPath, "Melmeno-LorbeNix", layout)).FullName;
         foreach (string file in files)
             File.Copy(Path.Combine(AppContext.BaseDirectory, "sounds", file), Path.Combine(sounds, file));
-        return Directory.GetFiles(sounds, "*.mp3");
+        return sounds;
     }
 
-    private static void AssertPair(string[] files, int seed)
-    {
-        int index = new System.Random(seed).Next(files.Length / 2) * 2;
-        Assert.Equal(Path.GetFileName(files[index]), Plugin.RegularClip.name);
-        Assert.Equal(Path.GetFileName(files[index + 1]), Plugin.FarClip.name);
-    }
+    private static string Pair() => $"{Plugin.RegularClip.name} {Plugin.FarClip.name}";
 
     [Theory]
     [InlineData("sounds")]
@@ -33,9 +28,9 @@ public class PluginTests
     [InlineData("")]
     public void RoundStartGivesTheAirhornAPair(string layout)
     {
-        string[] files = Sounds(layout, "horn1.mp3", "horn1far.mp3");
+        Sounds(layout, "horn1.mp3", "horn1far.mp3");
         new StartOfRound().Start();
-        AssertPair(files, 0);
+        Assert.Equal("horn1.mp3 horn1far.mp3", Pair());
         var horn = new NoisemakerProp { itemProperties = new Item { name = "Clownhorn" }, noiseSFX = new AudioClip[1], noiseSFXFar = new AudioClip[1] };
         horn.Update();
         Assert.Null(horn.noiseSFX[0]);
@@ -48,12 +43,11 @@ public class PluginTests
     [Fact]
     public void LevelSeedPicksThePair()
     {
-        string[] files = Sounds("sounds", "horn1.mp3", "horn1far.mp3", "horn2.mp3", "horn2far.mp3");
-        // Seeds 0 and 1 pick different pairs.
+        Sounds("sounds", "horn1.mp3", "horn1far.mp3", "horn2.mp3", "horn2far.mp3");
         new StartOfRound().Start();
-        AssertPair(files, 0);
+        Assert.Equal("horn2.mp3 horn2far.mp3", Pair());
         new RoundManager().GenerateNewLevelClientRpc(1);
-        AssertPair(files, 1);
+        Assert.Equal("horn1.mp3 horn1far.mp3", Pair());
     }
 
     [Fact]
@@ -62,11 +56,11 @@ public class PluginTests
         Sounds("sounds", "horn1.mp3", "horn1far.mp3");
         new StartOfRound().Start();
         AudioClip regular = Plugin.RegularClip;
-        string[] files = Sounds("sounds", "horn2.mp3");
+        string sounds = Sounds("sounds", "horn2.mp3");
         new RoundManager().GenerateNewLevelClientRpc(1);
         Assert.Same(regular, Plugin.RegularClip);
 
-        File.WriteAllText(files[0].Replace("horn2", "horn0"), "no sound");
+        File.WriteAllText(Path.Combine(sounds, "horn0.mp3"), "no sound");
         var log = new StringWriter();
         Console.SetOut(log);
         new StartOfRound().Start();
