@@ -86,7 +86,7 @@ namespace RandomHorn
             }
 
             var clip = DownloadHandlerAudioClip.GetContent(audioRequest);
-            // Failures return null, and a null clip is still assigned to the horn.
+            // Failures return null, and the horn then keeps the clips it has.
             if (clip == null || clip.loadState != AudioDataLoadState.Loaded)
             {
                 logger.LogError($"Failed to load audio clip: {filepath}");
@@ -108,7 +108,7 @@ namespace RandomHorn
             {
                 NoisemakerProp noisemakerProp = __instance.GetComponent<NoisemakerProp>();
 
-                if (noisemakerProp != null)
+                if (noisemakerProp != null && Plugin.RegularClip != null && Plugin.FarClip != null)
                 {
                     noisemakerProp.noiseSFX[0] = Plugin.RegularClip;
                     noisemakerProp.noiseSFXFar[0] = Plugin.FarClip;
