@@ -72,7 +72,7 @@ namespace RandomHorn
 
         public static AudioClip LoadAudioClip(string filepath)
         {
-            var audioRequest = UnityWebRequestMultimedia.GetAudioClip(filepath, AudioType.MPEG);
+            using var audioRequest = UnityWebRequestMultimedia.GetAudioClip(filepath, AudioType.MPEG);
 
             var asyncOperation = audioRequest.SendWebRequest();
 

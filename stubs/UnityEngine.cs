@@ -33,7 +33,7 @@ namespace UnityEngine.Networking
         public static UnityWebRequest GetAudioClip(string uri, AudioType audioType) => new(uri);
     }
 
-    public class UnityWebRequest(string uri)
+    public class UnityWebRequest(string uri) : IDisposable
     {
         public enum Result { Success, ConnectionError }
 
@@ -55,6 +55,8 @@ namespace UnityEngine.Networking
             }
             return this;
         }
+
+        public void Dispose() => data = null;
     }
 
     public static class DownloadHandlerAudioClip
