@@ -93,7 +93,7 @@ namespace RandomHorn
                 return null;
             }
 
-            clip.name = System.IO.Path.GetFileName(filepath);
+            clip.name = Path.GetFileName(filepath);
 
             return clip;
         }
